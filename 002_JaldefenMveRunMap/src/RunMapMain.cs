@@ -1,0 +1,74 @@
+using System;
+using System.Threading;
+using Jaldefen.Mve.Core;
+
+namespace Jaldefen.Mve.RunMap
+{
+    internal class RunMapMain
+    {
+        [STAThread]
+        private static void Main(string[] args)
+        {
+            if (args.Length != 1)
+            {
+                Console
+                    .WriteLine("Invalid number of arguments.");
+                Console
+                    .WriteLine("Usage example: \"RunMap.exe mymap.xml\"");
+                return;
+            }
+
+            // Result windows get their own message loop here, so the pipeline can keep running on
+            // the main thread while they stay responsive.
+            ThreadStart thStart = new ThreadStart(ThreadProc);
+            Thread thForms = new Thread(thStart);
+            // Windows Forms needs a single-threaded apartment, so the state must be set before
+            // Start; it cannot be changed once the thread runs.
+            thForms.SetApartmentState(ApartmentState.STA);
+            thForms.Start();
+
+            Runtime runtime = new Runtime();
+
+            RMConfig rmConfig = new RMConfig();
+
+            runtime.DisplayModuleRunningTime =
+                rmConfig.GetAppSettingsBoolValue("ShowRunningTime", false);
+
+            MapModule map = new MapModule();
+            try
+            {
+                map.LoadFromXML(args[0]);
+                runtime.Map = map;
+                runtime.Execute(map.NRuns);
+
+                // With no window left open nothing would end the message loop, and the Join below
+                // would wait forever.
+                if (Globals.FormsHost.ActiveFormsCount == 0)
+                    Globals.FormsHost.Close();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
+            finally
+            {
+                // Saved in finally so the setting persists even when loading or running the map
+                // throws.
+                rmConfig.SetAppSettingsEntry("ShowRunningTime",
+                    runtime.DisplayModuleRunningTime);
+                Console.WriteLine("Konec");
+                Console.WriteLine("Waitng for forms...");
+                // Keeps the process alive until every result window is closed.
+                thForms.Join();
+            }
+        }
+
+        private static void ThreadProc()
+        {
+            Globals.FormsHost = new FormsHost();
+            // Ends the message loop once the last form closes, which is what lets the Join return.
+            Globals.FormsHost.CloseWithLastForm = true;
+            System.Windows.Forms.Application.Run(Globals.FormsHost);
+        }
+    }
+}
