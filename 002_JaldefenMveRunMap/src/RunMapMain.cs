@@ -40,11 +40,6 @@ namespace Jaldefen.Mve.RunMap
                 map.LoadFromXML(args[0]);
                 runtime.Map = map;
                 runtime.Execute(map.NRuns);
-
-                // With no window left open nothing would end the message loop, and the Join below
-                // would wait forever.
-                if (Globals.FormsHost.ActiveFormsCount == 0)
-                    Globals.FormsHost.Close();
             }
             catch (Exception e)
             {
@@ -58,6 +53,10 @@ namespace Jaldefen.Mve.RunMap
                     runtime.DisplayModuleRunningTime);
                 Console.WriteLine("Konec");
                 Console.WriteLine("Waitng for forms...");
+                // With no window left open nothing would end the message loop, and the Join below
+                // would wait forever; closed here so a failed map ends too.
+                if (Globals.FormsHost.ActiveFormsCount == 0)
+                    Globals.FormsHost.Close();
                 // Keeps the process alive until every result window is closed.
                 thForms.Join();
             }

@@ -14,5 +14,13 @@ namespace Jaldefen.Mve.Core
 		{
 			SourceObject = source;
 		}
+
+		/// <summary>
+		/// Names the module when a module is the source.
+		/// </summary>
+		public override string Message
+		{
+			get { return SourceObject is Module ? "Module " + ((Module)SourceObject).Name + ": " + base.Message : base.Message; }
+		}
 	}
 }

@@ -1,0 +1,9 @@
+namespace Jaldefen.Mve.Core
+{
+	/// <summary>
+	/// A window that a module's setup fills with its controls.
+	/// </summary>
+	public class ModuleSetup : System.Windows.Forms.Form
+	{
+	}
+}
