@@ -10,20 +10,20 @@ namespace Examples
 	using Jaldefen.Mve.Numerics;
 
 	/// <summary>
-	/// Sample module. This module has one OutPort and can accept either a VectorND or a ScalarNumber
-	/// at its InPort. When a single ScalarNumber is accepted as Link source then this module
-	/// will add a OutPort of the ScalarNumber type. The similar situation happens when a
+	/// Sample module. This module has one OutPort and can accept either a VectorND or a Scalar
+	/// at its InPort. When a single Scalar is accepted as Link source then this module
+	/// will add a OutPort of the Scalar type. The similar situation happens when a
 	/// VectorND is accepted. In this case this module will an output port of type VectorND.
 	/// At least, this module removes the old OutPorts (for both cases, when the VectorND or
-	/// ScalarNumber is asked at input) from self InPorts collection.
+	/// Scalar is asked at input) from self InPorts collection.
 	/// </summary>
 	/// <example>
 	/// After this module will be dragged onto flow frame you can see, that it looks like already
-	/// mentioned above. At any time it can accept determined PortTypes (Just ScalarNumber, VectorND),
+	/// mentioned above. At any time it can accept determined PortTypes (Just Scalar, VectorND),
 	/// and it is able to refresh itself accordingly to just occurring situation. To simulate this
 	/// conditions, create simple graph. It can be source:DoSomething and this module. You con NOT
 	/// connect this module to itself. In example, we connect this module to module named source via
-	/// ScalarNumber InPort. Then you can see, that there are changes in mouse drug user prompt.
+	/// Scalar InPort. Then you can see, that there are changes in mouse drug user prompt.
 	/// When you drug the Link result in acceptable case, i.e. the destination Port is accepted. At
 	/// this moment this module calls the method in place InPort.PortConnecting event. So this
 	/// module knows, that it may be accepted. When this event occurs, the module refresh itself
@@ -37,12 +37,12 @@ namespace Examples
 	/// keeping Link (not only a green plus). This module shows, how can be program constructed to
 	/// fulfill the input Ports and then add corresponding output Port of given type.
 	/// This example will be use to determine module, which can accept dependent variable (either
-	/// VectorND or ScalarNumber), and compute the final output, i.e. the dependent variable multiply
+	/// VectorND or Scalar), and compute the final output, i.e. the dependent variable multiply
 	/// with some arbitrary number. Note, that for input VectorND the output is also VectorND,
-	/// for ScalarNumber input the output makes ScalarNumber too.
+	/// for Scalar input the output makes Scalar too.
 	/// </remarks>
 	[ModuleInfo("Martin Kral","Sample module. Example of varying ports.", Category="Example")]
-	[PortInfo("input","Only ScalarNumber and VectorND can be connected.")]
+	[PortInfo("input","Only Scalar and VectorND can be connected.")]
 	public class ChangablePorts: Module
 	{
 		public ChangablePorts()
@@ -70,7 +70,7 @@ namespace Examples
 			// Matching is by the type's simple name, so only these two names are accepted.
 			switch(portFrom.PortType.Name)
 			{
-				case "ScalarNumber":
+				case "Scalar":
 				{
 					// Any previous output port is removed first because a port name can exist only
 					// once; this also drops links from the old port.

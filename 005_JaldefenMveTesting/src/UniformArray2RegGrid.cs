@@ -53,8 +53,7 @@ namespace Jaldefen.Mve.Testing
         {
             // Add input and output ports.
             this.AddInPort("Input array", typeof(UniformDataArray2D));
-            // Grid rows and columns follow the array's Height and Width in that order, so a 3x5
-            // array gives a 3-row, 5-column grid.
+            // The grid has the array's Width and Height, so the array fits as its cell attribute.
             this.AddOutPort("Output grid", typeof(RegGrid2D));
         }
 
@@ -70,7 +69,7 @@ namespace Jaldefen.Mve.Testing
                 // Get input data
                 UniformDataArray2D uniformArray = (UniformDataArray2D)this.GetInput("Input array");
                 // Create output regural grid.
-                this.output = new RegGrid2D(uniformArray.Height, uniformArray.Width);
+                this.output = new RegGrid2D(uniformArray.Width, uniformArray.Height);
                 // Create output attribute of the name attrName defined by user.
                 this.output.AddCellAttrs(this.attrName, uniformArray);
                 // Set output regural grid.
