@@ -46,7 +46,7 @@ namespace Jaldefen.Mve.Strings {
           // A negative number is not caught here and fails at the array access instead.
           if (fileNumber >= files.Length)
               throw new MveException(this, "The directory contains less than " +
-                fileNumber + "files.");
+                (fileNumber + 1) + " files.");
           // GetFiles gives no guaranteed order, so sorting keeps the same number mapped to the
           // same file between runs.
           Array.Sort(files);

@@ -109,7 +109,7 @@ namespace Jaldefen.Mve.Testing
 
                 if (this.selectedDimension >= outputDimensions.Length)
                 {
-                    throw new MveException(this, "Selected downsample dimension is lower than "+
+                    throw new MveException(this, "Selected downsample dimension must be lower than "+
                         "number of dimensions of input MveArray.");
                 }
 
