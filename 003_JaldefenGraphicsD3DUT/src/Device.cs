@@ -109,6 +109,27 @@ namespace Jaldefen.Graphics.D3DUT
             this.Clear(flags,  color.ToArgb(), zdepth, stencil, rect);
         }
 
+        /// <summary>
+        /// Clears the rectangles of the render target, depth and stencil buffers named by the flags;
+        /// a null or empty array clears them whole. The colour is an ARGB integer.
+        /// </summary>
+        public void Clear(ClearFlags flags, int color, float zdepth, int stencil, Rectangle[] rect)
+        {
+            int retval;
+            unsafe
+            {
+                fixed (Rectangle* pRect = rect)
+                {
+                    retval = InteropD3D.D3DDevice_Clear(this.cache.handle, (uint)(rect == null ? 0 : rect.Length), pRect,
+                                                        (uint)flags, (uint)color, zdepth, (uint)stencil);
+                }
+            }
+            if (retval == (int)ResultCode.InvalidCall)
+                throw new InvalidCallException(retval);
+            if (!Common.Success(retval))
+                throw new D3DUTException("Internal: " + Common.TranslateResultCode(retval));
+        }
+
         public void ColorFill(Surface surface, Rectangle rect, Color color)
         {
             this.ColorFill(surface, rect, color.ToArgb());
@@ -162,7 +183,7 @@ namespace Jaldefen.Graphics.D3DUT
             }
             // The new surface is registered against the device that owns this cache, not against
             // this wrapper instance.
-            return new Surface(SurfaceCache.FromHandle((this.cache as BaseDeviceObjectCache).device, surface));
+            return new Surface(SurfaceCache.FromHandle(this.cache as DeviceCache, surface));
         }
 
         public Surface CreateOffscreenPlainSurface(int width, int height, Format format, Pool pool)
@@ -180,7 +201,7 @@ namespace Jaldefen.Graphics.D3DUT
             {
                 throw new D3DUTException("Internal: " + Common.TranslateResultCode(retval));
             }
-            return new Surface(SurfaceCache.FromHandle((this.cache as BaseDeviceObjectCache).device, surface));
+            return new Surface(SurfaceCache.FromHandle(this.cache as DeviceCache, surface));
         }
 
         public Surface CreateRenderTarget(int width, int height, Format format, 
@@ -205,7 +226,7 @@ namespace Jaldefen.Graphics.D3DUT
                 case ResultCode.InvalidCall:
                     throw new InvalidCallException(retval);
             }
-            return new Surface(SurfaceCache.FromHandle((this.cache as BaseDeviceObjectCache).device, surface));
+            return new Surface(SurfaceCache.FromHandle(this.cache as DeviceCache, surface));
 
         }
 
@@ -406,7 +427,7 @@ namespace Jaldefen.Graphics.D3DUT
                 throw new D3DUTException("Internal: " + Common.TranslateResultCode(retval));
             }
             // The state block is registered against the device owning this cache.
-            return new StateBlock(StateBlockCache.FromHandle((this.cache as BaseDeviceObjectCache).device, block));
+            return new StateBlock(StateBlockCache.FromHandle(this.cache as DeviceCache, block));
         }
 
         public void EvictManagedResources()
@@ -435,7 +456,7 @@ namespace Jaldefen.Graphics.D3DUT
             {
                 throw new D3DUTException("Internal: " + Common.TranslateResultCode(retval));
             }
-            return new Surface(SurfaceCache.FromHandle((this.cache as BaseDeviceObjectCache).device, surface));
+            return new Surface(SurfaceCache.FromHandle(this.cache as DeviceCache, surface));
         }
 
         public CubeTexture GetCubeTexture(int stage)
@@ -629,7 +650,7 @@ namespace Jaldefen.Graphics.D3DUT
                 fixed (int* pIntConstant = &temp[0])
                 {
                     retval = InteropD3D.D3DDevice_GetVertexShaderConstantI(this.cache.handle, (uint)startRegister,
-                                                                           pIntConstant, (uint)constantCount);
+                                                                           pIntConstant, (uint)constantCount / 4);
                 }
                 if (retval == (int)ResultCode.InvalidCall)
                     throw new InvalidCallException(retval);
@@ -649,12 +670,12 @@ namespace Jaldefen.Graphics.D3DUT
             {
                 int retval;
 
-                // constantCount is passed to the native call unchanged, and it must be at least 1
-                // for the address of element 0 to exist.
+                // constantCount counts floats, four to a register, as the Set overloads do; it must
+                // be at least 1 for the address of element 0 to exist.
                 fixed (float* pFloats = &temp[0])
                 {
                     retval = InteropD3D.D3DDevice_GetVertexShaderConstantF(this.cache.handle, (uint)startRegister,
-                                                                           pFloats, (uint)constantCount);
+                                                                           pFloats, (uint)constantCount / 4);
                 }
                 if (retval == (int)ResultCode.InvalidCall)
                     throw new InvalidCallException(retval);
@@ -1250,6 +1271,17 @@ namespace Jaldefen.Graphics.D3DUT
                 {
                     device.depthStencilRT = null;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Gets the capabilities of the device: its adapter, device type and limits.
+        /// </summary>
+        public Caps DeviceCaps
+        {
+            get
+            {
+                return (this.cache as DeviceCache).deviceCaps;
             }
         }
 
