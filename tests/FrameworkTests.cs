@@ -63,7 +63,10 @@ namespace Jaldefen.Tests
 			return "<link from=\"" + from + "\" out=\"" + outPort + "\" to=\"" + to + "\" in=\"" + inPort + "\"/>";
 		}
 
-		private static MapModule Run(int runs, params string[] parts)
+		/// <summary>
+		/// Loads a map of these parts from a file and runs it, as RunMap does.
+		/// </summary>
+		internal static MapModule Run(int runs, params string[] parts)
 		{
 			Probe.Log.Clear();
 			string file = Path.GetTempFileName();

@@ -68,23 +68,6 @@ namespace Jaldefen.Tests
 			return "<" + part + " " + attributes + ">" + array + "</" + part + ">";
 		}
 
-		private static MapModule Run(int runs, params string[] parts)
-		{
-			string file = Path.GetTempFileName();
-			File.WriteAllText(file, "<map runs=\"" + runs + "\">" + string.Join("", parts) + "</map>");
-			MapModule map = new MapModule();
-			try
-			{
-				map.LoadFromXML(file);
-			}
-			finally
-			{
-				File.Delete(file);
-			}
-			new Runtime { Map = map }.Execute(map.NRuns);
-			return map;
-		}
-
 		/// <summary>
 		/// Runs the module "m" with the sink "s" on its out-port once; returns what the sink got.
 		/// </summary>
