@@ -18,6 +18,18 @@ using Forms = System.Windows.Forms;
 namespace Jaldefen.Tests
 {
 	/// <summary>
+	/// Test module: closes the Pendulum windows on their own thread, as a user would.
+	/// </summary>
+	public class PendulumCloser : Module
+	{
+		public override void Execute()
+		{
+			foreach (Forms.Form panel in Forms.Application.OpenForms.OfType<PendulumPanel>().ToArray())
+				panel.Invoke((Forms.MethodInvoker)panel.Close);
+		}
+	}
+
+	/// <summary>
 	/// Test module: keeps the last instance made and whether its input was the same on each run.
 	/// </summary>
 	public class Sink : Module

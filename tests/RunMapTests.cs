@@ -66,6 +66,16 @@ namespace Jaldefen.Tests
 			Assert.True(new RMConfig().GetAppSettingsBoolValue("ShowRunningTime", false));
 		}
 
+		[Fact]
+		public void MainEndsWhenTheLastWindowClosedWhileTheMapRan()
+		{
+			string map = Path.GetTempFileName();
+			File.WriteAllText(map, "<map runs=\"3\">" + FrameworkTests.M("p", "Jaldefen.Mve.Testing.Pendulum") + FrameworkTests.M("c", "Jaldefen.Tests.PendulumCloser") + "</map>");
+			string output = Main(map);
+			File.Delete(map);
+			Assert.Contains("Konec", output);
+		}
+
 		[Theory]
 		[InlineData(new string[0], "Usage example: \"RunMap.exe mymap.xml\"")]
 		[InlineData(new[] { "missing-map.xml" }, "Could not find file")]

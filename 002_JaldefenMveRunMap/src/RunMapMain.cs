@@ -26,6 +26,10 @@ namespace Jaldefen.Mve.RunMap
             // Start; it cannot be changed once the thread runs.
             thForms.SetApartmentState(ApartmentState.STA);
             thForms.Start();
+            // Waits for the host: creating it reads the config and measures fonts on the forms
+            // thread, which must not meet the same work here. Kept, as the getter waits again once
+            // the loop has ended.
+            FormsHost formsHost = Globals.FormsHost;
 
             Runtime runtime = new Runtime();
 
@@ -55,8 +59,8 @@ namespace Jaldefen.Mve.RunMap
                 Console.WriteLine("Waitng for forms...");
                 // With no window left open nothing would end the message loop, and the Join below
                 // would wait forever; closed here so a failed map ends too.
-                if (Globals.FormsHost.ActiveFormsCount == 0)
-                    Globals.FormsHost.Close();
+                if (formsHost.ActiveFormsCount == 0)
+                    formsHost.Close();
                 // Keeps the process alive until every result window is closed.
                 thForms.Join();
             }
