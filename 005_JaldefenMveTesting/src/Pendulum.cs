@@ -36,7 +36,16 @@ namespace Jaldefen.Mve.Testing
                 Globals.FormsHost.ShowForm(this.panel);
             }
             else if (!this.panel.IsDisposed)
-                this.panel.BeginInvoke(new MethodInvoker(this.panel.Invalidate));
+            {
+                // The user may close the window between the check and the call; the map runs on.
+                try
+                {
+                    this.panel.BeginInvoke(new MethodInvoker(this.panel.Invalidate));
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
         }
     }
 }
