@@ -23,6 +23,7 @@ namespace Jaldefen.Mve.Testing
             // Add input and output ports.
             this.AddInPort("Mesh", typeof(Mesh));
             this.AddOutPort("Mesh", typeof(Mesh));
+            this.PortConnecting += new Module.PortConnectingEventHandler(this.Connect);
         }
 
 
