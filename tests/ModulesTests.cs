@@ -166,7 +166,7 @@ namespace Jaldefen.Tests
 		public void NormalComputerAddsVertexNormalsAndReusesThemWhenNothingChanged()
 		{
 			Run(2, M("m", "Examples.NormalComputer", P("AttrName", "n") + P("InvertNormals", "true") +
-				In("TriangleMesh", "Visualization.TriangleMesh", Points("0 0 0", "1 0 0", "0 1 0", "0 0 1") + Triangles)),
+				In("TriangleMesh", "Visualization.TriangleMesh", Points("0 0 0", "1 0 0", "0 1 0", "0 0 1", "5 5 5") + Triangles)),
 				M("s", "Jaldefen.Tests.Sink"), L("m", "Computed TriangleMesh", "s", "in"));
 			UniformDataArray normals = ((TriangleMesh)Sink.Last.GetInput("in")).GetPointAttrs("n");
 			// Points 0 and 1 are shared by both triangles, whose normals are z and y.
@@ -174,6 +174,8 @@ namespace Jaldefen.Tests
 			AssertPoint(0, -Math.Round(Math.Sqrt(0.5), 12), -Math.Round(Math.Sqrt(0.5), 12), normal(0));
 			AssertPoint(0, 0, -1, normal(2));
 			AssertPoint(0, -1, 0, normal(3));
+			// No triangle uses point 4: it falls back to the x axis.
+			AssertPoint(-1, 0, 0, normal(4));
 			Assert.Equal(new[] { false, true }, Sink.Last.Same);
 		}
 

@@ -128,10 +128,10 @@ namespace Examples
 				{
 					Normal3D nrm = (Normal3D) normals[i];
 
+					nrm.Normalize();
 					// Vertices whose normal is NaN fall back to the x axis so every point still
 					// gets a unit normal.
 					if (double.IsNaN(nrm[0]) || double.IsNaN(nrm[1]) || double.IsNaN(nrm[2])) nrm = new Normal3D(1, 0, 0);
-					nrm.Normalize();
 					
 					if (invertNormals)
 					{
