@@ -36,15 +36,9 @@ namespace Jaldefen.Graphics.D3DUT
 		public KeyEventArgs(Key keyCode, bool alt, bool control, bool shift)
 		{
 			KeyCode = keyCode;
-			Alt = alt;
-			Control = control;
-			Shift = shift;
 		}
 
 		public Key KeyCode { get; private set; }
-		public bool Alt { get; private set; }
-		public bool Control { get; private set; }
-		public bool Shift { get; private set; }
 	}
 
 	/// <summary>

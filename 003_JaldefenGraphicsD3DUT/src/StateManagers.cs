@@ -290,11 +290,6 @@ namespace Jaldefen.Graphics.D3DUT
 				adapters[i] = new AdapterInformation(d3d, i);
 		}
 
-		public int Count
-		{
-			get { return adapters.Length; }
-		}
-
 		public AdapterInformation this[int index]
 		{
 			get { return adapters[index]; }
@@ -313,14 +308,6 @@ namespace Jaldefen.Graphics.D3DUT
 		{
 			this.d3d = d3d;
 			this.adapter = adapter;
-		}
-
-		/// <summary>
-		/// The adapter ordinal.
-		/// </summary>
-		public int Adapter
-		{
-			get { return adapter; }
 		}
 
 		/// <summary>

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace Jaldefen.Graphics.D3DUT
 {
 	/// <summary>
-	/// What a device can do: its adapter, its type and its limits.
+	/// What a device can do: its adapter and its limits.
 	/// </summary>
 	public struct Caps
 	{
@@ -16,15 +16,10 @@ namespace Jaldefen.Graphics.D3DUT
 		}
 
 		public int AdapterOrdinal { get { return (int)caps.AdapterOrdinal; } }
-		public DeviceType DeviceType { get { return (DeviceType)caps.DeviceType; } }
-		public int MaxTextureWidth { get { return (int)caps.MaxTextureWidth; } }
-		public int MaxTextureHeight { get { return (int)caps.MaxTextureHeight; } }
 		public int MaxActiveLights { get { return (int)caps.MaxActiveLights; } }
 		public int MaxSimultaneousTextures { get { return (int)caps.MaxSimultaneousTextures; } }
 		public int MaxStreams { get { return (int)caps.MaxStreams; } }
 		public int NumberSimultaneousRts { get { return (int)caps.NumSimultaneousRTs; } }
-		public int MaxVertexShaderConstants { get { return (int)caps.MaxVertexShaderConst; } }
-		public int MaxPrimitiveCount { get { return (int)caps.MaxPrimitiveCount; } }
 	}
 
 	public struct DisplayMode
@@ -138,14 +133,6 @@ namespace Jaldefen.Graphics.D3DUT
 	public struct ColorValue
 	{
 		public float Red, Green, Blue, Alpha;
-
-		public ColorValue(float red, float green, float blue, float alpha)
-		{
-			Red = red;
-			Green = green;
-			Blue = blue;
-			Alpha = alpha;
-		}
 	}
 
 	/// <summary>

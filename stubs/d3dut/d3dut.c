@@ -35,7 +35,7 @@ enum { HAL = 1, REF = 2 };
 /* as Interop.CallbackCode; LOSE_DEVICE only appears in the input file */
 enum { LOSE_DEVICE, RESIZED, PAINT, IDLE, MOUSEDOWN, MOUSEUP, MOUSEMOVE, MOUSEWHEEL, KEYDOWN, KEYUP, MENUITEMSELECTED };
 enum { SEPARATOR = 3 };
-/* the stand-in device's limits, reported by GetDeviceCaps */
+/* the stand-in device's limits; GetDeviceCaps reports lights, textures, streams and render targets */
 enum { MAXTEXTURESIZE = 4096, MAXLIGHTS = 8, MAXTEXTURES = 8, MAXSTREAMS = 16, MAXRTS = 4, MAXVSCONST = 256, MAXPSCONST = 224, MAXPRIMITIVES = 0xFFFFF };
 #define VIDEOMEMORY (256 << 20)
 
@@ -46,11 +46,11 @@ typedef struct { int x, y; } Point;
 typedef struct { int width, height, refresh, format; } Mode; /* DisplayMode, OutputDisplayModeDesc */
 typedef struct { int format, type; unsigned usage; int pool, multisample; unsigned quality, width, height; } SurfaceDesc;
 typedef struct { int format, type; unsigned usage; int pool; unsigned size, fvf; } VertexBufferDesc;
-typedef struct { int deviceType; unsigned adapter, maxTextureWidth, maxTextureHeight, maxActiveLights, maxSimultaneousTextures, maxStreams, numSimultaneousRTs, maxVertexShaderConst, maxPrimitiveCount; } Caps;
+typedef struct { unsigned adapter, maxActiveLights, maxSimultaneousTextures, maxStreams, numSimultaneousRTs; } Caps;
 typedef int (*Callback)(intptr_t sender, int code, int param1, int param2, int param3);
 
 typedef struct {
-	int adapter, deviceType, fullscreen, lost, scene, recording;
+	int adapter, fullscreen, lost, scene, recording;
 	intptr_t backBuffer, autoDepth, rt[MAXRTS], depth, textures[MAXTEXTURES], streams[MAXSTREAMS], indices;
 	unsigned offset[MAXSTREAMS], stride[MAXSTREAMS], freq[MAXSTREAMS], fvf;
 	int rs[256], sampler[MAXTEXTURES][14], stage[MAXTEXTURES][33], lightOn[MAXLIGHTS];
@@ -241,12 +241,11 @@ HR D3D_CheckDeviceMultiSampleType(intptr_t d3d, unsigned adapter, int type, int 
 	return S_OK;
 }
 
-static void fillCaps(Caps *caps, unsigned adapter, int type)
+static void fillCaps(Caps *caps, unsigned adapter)
 {
-	caps->deviceType = type; caps->adapter = adapter;
-	caps->maxTextureWidth = caps->maxTextureHeight = MAXTEXTURESIZE;
+	caps->adapter = adapter;
 	caps->maxActiveLights = MAXLIGHTS; caps->maxSimultaneousTextures = MAXTEXTURES; caps->maxStreams = MAXSTREAMS;
-	caps->numSimultaneousRTs = MAXRTS; caps->maxVertexShaderConst = MAXVSCONST; caps->maxPrimitiveCount = MAXPRIMITIVES;
+	caps->numSimultaneousRTs = MAXRTS;
 }
 
 HR D3D_GetDeviceCaps(intptr_t d3d, unsigned adapter, int type, Caps *caps)
@@ -254,7 +253,7 @@ HR D3D_GetDeviceCaps(intptr_t d3d, unsigned adapter, int type, Caps *caps)
 	HR hr = adapterCheck(d3d, adapter, type);
 	if (hr) return hr;
 	if (!caps) return INVALIDCALL;
-	fillCaps(caps, adapter, type);
+	fillCaps(caps, adapter);
 	return S_OK;
 }
 
@@ -379,11 +378,11 @@ static Dev *device(intptr_t h) { Obj *o = get(h, DEVICE); return o ? o->dev : NU
 static HR setUp(intptr_t h, int width, int height, int format, int depthFormat, int multisample)
 {
 	Dev *d = objs[h]->dev;
-	int adapter = d->adapter, type = d->deviceType, i;
+	int adapter = d->adapter, i;
 	HR hr;
 	unbindAll(d);
 	memset(d, 0, sizeof *d);
-	d->adapter = adapter; d->deviceType = type;
+	d->adapter = adapter;
 	if ((hr = make(h, SURFACE, width, height, 1, format, RENDERTARGET, POOL_DEFAULT, 0, multisample, &d->backBuffer))) return hr;
 	if (depthFormat && (hr = make(h, SURFACE, width, height, 1, depthFormat, DEPTHSTENCIL, POOL_DEFAULT, 0, multisample, &d->autoDepth))) return hr;
 	bind(&d->rt[0], d->backBuffer);
@@ -401,7 +400,7 @@ HR D3DDevice_GetDeviceCaps(intptr_t h, Caps *caps)
 {
 	Dev *d = device(h);
 	if (!d || !caps) return INVALIDCALL;
-	fillCaps(caps, d->adapter, d->deviceType);
+	fillCaps(caps, d->adapter);
 	return S_OK;
 }
 
@@ -797,7 +796,7 @@ HR Runtime_CreateResetOutput(intptr_t h, const uint16_t *id, int mode, int width
 	if (mode && !(index = hasMode(adapter, width, height, refresh, format))) return INVALIDCALL;
 	if (!old || old->dev->adapter != adapter) {
 		if (!(d = create(DEVICE, h)) || !(objs[d]->dev = calloc(1, sizeof(Dev)))) { release(d); return OUTOFMEMORY; }
-		objs[d]->dev->adapter = adapter; objs[d]->dev->deviceType = HAL;
+		objs[d]->dev->adapter = adapter;
 		*deviceOut = r->device = d;
 	} else
 		d = r->device;

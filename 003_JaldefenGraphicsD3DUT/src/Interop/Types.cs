@@ -85,15 +85,13 @@ namespace Jaldefen.Graphics.D3DUT.Interop
 	}
 
 	/// <summary>
-	/// The device capabilities the native library reports: the adapter and device type asked for, and its limits.
+	/// The device capabilities the native library reports: the adapter asked for and its limits.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
 	internal struct Caps
 	{
-		public DevType DeviceType;
 		public uint AdapterOrdinal;
-		public uint MaxTextureWidth, MaxTextureHeight, MaxActiveLights, MaxSimultaneousTextures, MaxStreams,
-			NumSimultaneousRTs, MaxVertexShaderConst, MaxPrimitiveCount;
+		public uint MaxActiveLights, MaxSimultaneousTextures, MaxStreams, NumSimultaneousRTs;
 
 		public static Caps Create()
 		{
