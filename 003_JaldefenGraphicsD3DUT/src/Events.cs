@@ -14,31 +14,36 @@ namespace Jaldefen.Graphics.D3DUT
 
 	public class MouseEventArgs : EventArgs
 	{
+		private MouseButton button;
+		private int x, y, delta;
+
 		public MouseEventArgs(MouseButton button, int x, int y, int delta)
 		{
-			Button = button;
-			X = x;
-			Y = y;
-			Delta = delta;
+			this.button = button;
+			this.x = x;
+			this.y = y;
+			this.delta = delta;
 		}
 
-		public MouseButton Button { get; private set; }
-		public int X { get; private set; }
-		public int Y { get; private set; }
+		public MouseButton Button { get { return button; } }
+		public int X { get { return x; } }
+		public int Y { get { return y; } }
 		/// <summary>
 		/// The wheel's turn.
 		/// </summary>
-		public int Delta { get; private set; }
+		public int Delta { get { return delta; } }
 	}
 
 	public class KeyEventArgs : EventArgs
 	{
+		private Key keyCode;
+
 		public KeyEventArgs(Key keyCode, bool alt, bool control, bool shift)
 		{
-			KeyCode = keyCode;
+			this.keyCode = keyCode;
 		}
 
-		public Key KeyCode { get; private set; }
+		public Key KeyCode { get { return keyCode; } }
 	}
 
 	/// <summary>
@@ -46,15 +51,17 @@ namespace Jaldefen.Graphics.D3DUT
 	/// </summary>
 	public class D3DUTException : Exception
 	{
+		private int errorCode;
+
 		public D3DUTException(string message) : base(message) { }
 		public D3DUTException(int code) : this(Interop.Common.TranslateResultCode(code), code) { }
 
 		public D3DUTException(string message, int code) : base(message)
 		{
-			ErrorCode = code;
+			errorCode = code;
 		}
 
-		public int ErrorCode { get; private set; }
+		public int ErrorCode { get { return errorCode; } }
 	}
 
 	public class InvalidCallException : D3DUTException
