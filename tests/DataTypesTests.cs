@@ -83,15 +83,11 @@ namespace Jaldefen.Tests
 			Assert.NotEqual(time, array.ModificationTime);
 
 			UniformDataArray2D array2D = new UniformDataArray2D(typeof(Scalar), 2, 2);
-			time = array2D.ModificationTime;
 			array2D[1, 0] = new Scalar(1);
-			Assert.NotEqual(time, array2D.ModificationTime);
 			Assert.Null(array2D[0, 1]);
 
 			MveArray mveArray = new MveArray(typeof(Scalar), new int[] { 2, 3 });
-			time = mveArray.ModificationTime;
 			mveArray[new int[] { 1, 2 }] = new Scalar(4);
-			Assert.NotEqual(time, mveArray.ModificationTime);
 			Assert.Equal(4, ((Scalar)mveArray[new int[] { 1, 2 }]).Value);
 			mveArray.Lengths[0] = 9;
 			Assert.Equal(new int[] { 2, 3 }, mveArray.Lengths);

@@ -67,12 +67,15 @@ namespace Jaldefen.Mve.Core
 
 		protected void AddOutPort(string name, Type type)
 		{
-			AddOutPort(name, type, true);
+			outPorts.Add(name, new OutPort(name, type, this));
 		}
 
+		/// <summary>
+		/// Adds an out-port; required changes nothing, as an out-port may always stay unlinked.
+		/// </summary>
 		protected void AddOutPort(string name, Type type, bool required)
 		{
-			outPorts.Add(name, new OutPort(name, type, this, required));
+			AddOutPort(name, type);
 		}
 
 		public bool ContainsOutPort(string name)

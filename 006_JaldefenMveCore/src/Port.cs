@@ -64,7 +64,6 @@ namespace Jaldefen.Mve.Core
 	/// </summary>
 	public class OutPort : Port
 	{
-		internal bool Required;
 		internal IDataObject Data;
 		/// <summary>
 		/// Counts the publishes of changed data.
@@ -72,10 +71,9 @@ namespace Jaldefen.Mve.Core
 		internal long Version;
 		internal List<Link> Links = new List<Link>();
 
-		internal OutPort(string name, Type portType, Module owner, bool required)
+		internal OutPort(string name, Type portType, Module owner)
 			: base(name, portType, owner)
 		{
-			Required = required;
 		}
 	}
 }

@@ -14,7 +14,6 @@ namespace Jaldefen.Mve.Numerics
 		private Type elemType;
 		private int[] lengths;
 		private IDataObject[] data;
-		private long modificationTime = NextModificationTime();
 
 		public MveArray() { }
 
@@ -41,22 +40,10 @@ namespace Jaldefen.Mve.Numerics
 			get { return (int[])lengths.Clone(); }
 		}
 
-		/// <summary>
-		/// Changes on every write to the array.
-		/// </summary>
-		public long ModificationTime
-		{
-			get { return modificationTime; }
-		}
-
 		public IDataObject this[int[] index]
 		{
 			get { return data[Offset(index)]; }
-			set
-			{
-				data[Offset(index)] = value;
-				modificationTime = NextModificationTime();
-			}
+			set { data[Offset(index)] = value; }
 		}
 
 		private int Offset(int[] index)
@@ -80,7 +67,6 @@ namespace Jaldefen.Mve.Numerics
 				lengths[i] = (int)numbers[i];
 			data = ReadItems(xmlTextReader, elemType);
 			NextChild(xmlTextReader);
-			modificationTime = NextModificationTime();
 		}
 
 		public override void WriteData(XmlTextWriter xmlTextWriter)

@@ -24,11 +24,6 @@ namespace Jaldefen.Mve.Numerics
 			this.values = values;
 		}
 
-		public int Length
-		{
-			get { return values.Length; }
-		}
-
 		public double this[int index]
 		{
 			get { return values[index]; }

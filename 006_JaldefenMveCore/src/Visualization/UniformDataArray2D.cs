@@ -13,7 +13,6 @@ namespace Jaldefen.Mve.Visualization
 		private Type elemType;
 		private int width, height;
 		private IDataObject[] data;
-		private long modificationTime = NextModificationTime();
 
 		public UniformDataArray2D() { }
 
@@ -23,11 +22,6 @@ namespace Jaldefen.Mve.Visualization
 			this.width = width;
 			this.height = height;
 			data = new IDataObject[width * height];
-		}
-
-		public Type ElemType
-		{
-			get { return elemType; }
 		}
 
 		public int Width
@@ -40,22 +34,10 @@ namespace Jaldefen.Mve.Visualization
 			get { return height; }
 		}
 
-		/// <summary>
-		/// Changes on every write to the array.
-		/// </summary>
-		public long ModificationTime
-		{
-			get { return modificationTime; }
-		}
-
 		public IDataObject this[int x, int y]
 		{
 			get { return data[y * width + x]; }
-			set
-			{
-				data[y * width + x] = value;
-				modificationTime = NextModificationTime();
-			}
+			set { data[y * width + x] = value; }
 		}
 
 		/// <summary>
@@ -70,7 +52,6 @@ namespace Jaldefen.Mve.Visualization
 			height = int.Parse(xmlTextReader.GetAttribute("height"));
 			data = ReadItems(xmlTextReader, elemType);
 			NextChild(xmlTextReader);
-			modificationTime = NextModificationTime();
 		}
 
 		public override void WriteData(XmlTextWriter xmlTextWriter)
