@@ -70,7 +70,9 @@ namespace Jaldefen.Mve.Core
 		public void SetAppSettingsEntry(string key, object value)
 		{
 			XmlDocument doc = Load();
-			XmlNode settings = doc.DocumentElement["appSettings"] ?? doc.DocumentElement.AppendChild(doc.CreateElement("appSettings"));
+			XmlNode settings = doc.DocumentElement["appSettings"];
+			if (settings == null)
+				settings = doc.DocumentElement.AppendChild(doc.CreateElement("appSettings"));
 			XmlElement entry = (XmlElement)settings.SelectSingleNode("add[@key='" + key + "']");
 			if (entry == null)
 			{

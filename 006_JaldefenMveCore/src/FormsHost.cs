@@ -21,10 +21,16 @@ namespace Jaldefen.Mve.Core
 			System.IntPtr handle = invoker.Handle;
 		}
 
+		private bool closeWithLastForm;
+
 		/// <summary>
 		/// Ends the loop when the last shown form closes.
 		/// </summary>
-		public bool CloseWithLastForm { get; set; }
+		public bool CloseWithLastForm
+		{
+			get { return closeWithLastForm; }
+			set { closeWithLastForm = value; }
+		}
 
 		/// <summary>
 		/// The forms shown through the host that are still open.

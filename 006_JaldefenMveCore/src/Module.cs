@@ -23,6 +23,7 @@ namespace Jaldefen.Mve.Core
 
 		internal Dictionary<string, InPort> inPorts = new Dictionary<string, InPort>();
 		internal Dictionary<string, OutPort> outPorts = new Dictionary<string, OutPort>();
+		private string name;
 
 		protected Module()
 		{
@@ -31,7 +32,11 @@ namespace Jaldefen.Mve.Core
 		/// <summary>
 		/// The instance name from the map.
 		/// </summary>
-		public string Name { get; set; }
+		public string Name
+		{
+			get { return name; }
+			set { name = value; }
+		}
 
 		/// <summary>
 		/// The module's work for one run.
@@ -164,7 +169,9 @@ namespace Jaldefen.Mve.Core
 			if (port.Link == null)
 				return;
 			List<Module> chain = new List<Module>();
-			Runtime.AddUpstream(port.Link.From.Owner, chain, new HashSet<Module> { this });
+			HashSet<Module> visited = new HashSet<Module>();
+			visited.Add(this);
+			Runtime.AddUpstream(port.Link.From.Owner, chain, visited);
 			foreach (Module module in chain)
 				module.Run();
 		}

@@ -9,12 +9,23 @@ namespace Jaldefen.Mve.Core
 	/// </summary>
 	public class Runtime
 	{
-		public MapModule Map { get; set; }
+		private MapModule map;
+		private bool displayModuleRunningTime;
+
+		public MapModule Map
+		{
+			get { return map; }
+			set { map = value; }
+		}
 
 		/// <summary>
 		/// When true, each module's running time is printed.
 		/// </summary>
-		public bool DisplayModuleRunningTime { get; set; }
+		public bool DisplayModuleRunningTime
+		{
+			get { return displayModuleRunningTime; }
+			set { displayModuleRunningTime = value; }
+		}
 
 		/// <summary>
 		/// Runs every module of the map once per run, each after the modules that feed it.

@@ -23,7 +23,13 @@ namespace Jaldefen.Mve.Visualization
 
 		public double this[int index]
 		{
-			get { return index == 0 ? Nx : index == 1 ? Ny : index == 2 ? Nz : throw new IndexOutOfRangeException(); }
+			get
+			{
+				if (index == 0) return Nx;
+				else if (index == 1) return Ny;
+				else if (index == 2) return Nz;
+				else throw new IndexOutOfRangeException();
+			}
 		}
 
 		/// <summary>

@@ -28,7 +28,13 @@ namespace Jaldefen.Mve.Visualization
 
 		public double this[int index]
 		{
-			get { return index == 0 ? X : index == 1 ? Y : index == 2 ? Z : throw new IndexOutOfRangeException(); }
+			get
+			{
+				if (index == 0) return X;
+				else if (index == 1) return Y;
+				else if (index == 2) return Z;
+				else throw new IndexOutOfRangeException();
+			}
 			set
 			{
 				if (index == 0) X = value;
