@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Examples;
 using Jaldefen.Mve.Core;
 using Jaldefen.Mve.Numerics;
 using Xunit;
@@ -92,20 +91,21 @@ namespace Jaldefen.Tests
 		public void LinksCheckTypesThenTheTargetsHandlersMayRefuse(string from, string outPort, string error)
 		{
 			Func<MapModule> load = () => Run(0, M("gg", "Examples.GenerateGraph"), M("src", "Jaldefen.Mve.Strings.StringSource"),
-				M("cp", "Examples.ChangablePorts"), M("p", "Jaldefen.Tests.Probe"), L(from, outPort, "cp", "input"), L("cp", "output", "p", "in"));
-			if (error == null)
-				load();
-			else
+				M("cp", "Examples.ChangablePorts"), M("s", "Jaldefen.Tests.Sink"), L(from, outPort, "cp", "input"), L("cp", "output", "s", "in"));
+			if (error != null)
+			{
 				Assert.Equal(error, Assert.Throws<MveException>(load).Message);
+				return;
+			}
+			load();
+			InPort sinkIn = Sink.Last.GetInPort("in");
+			Module cp = sinkIn.Link.From.Owner;
+			Assert.Equal(typeof(VectorND), sinkIn.Link.From.PortType);
 
 			// Unlinking asks the target; ChangablePorts then removes its output, which drops that link.
-			ChangablePorts cp = new ChangablePorts();
-			Probe probe = new Probe();
-			Link link = Link.Connect(new GenerateGraph().GetOutPort("graph"), cp.GetInPort("input"));
-			Link.Connect(cp.GetOutPort("output"), probe.GetInPort("in"));
-			link.Disconnect();
+			cp.GetInPort("input").Link.Disconnect();
 			Assert.Null(cp.GetOutPort("output"));
-			Assert.Null(probe.GetInPort("in").Link);
+			Assert.Null(sinkIn.Link);
 		}
 
 		[Fact]

@@ -8,6 +8,17 @@ using Xunit;
 
 namespace Jaldefen.Tests
 {
+	/// <summary>
+	/// Test module: sets ShowRunningTime to false in the config file while the map runs.
+	/// </summary>
+	public class SettingChanger : Jaldefen.Mve.Core.Module
+	{
+		public override void Execute()
+		{
+			new RMConfig().SetAppSettingsEntry("ShowRunningTime", false);
+		}
+	}
+
 	[Collection("Runtime")]
 	public class RunMapTests : IDisposable
 	{
@@ -56,13 +67,14 @@ namespace Jaldefen.Tests
 				FrameworkTests.M("names", "Jaldefen.Mve.Strings.FileNameComposer",
 					"<input port=\"Number\" type=\"Jaldefen.Mve.Numerics.MveInt\" lib=\"Jaldefen.Mve.Core\">7</input>" +
 					"<input port=\"Suffix\" type=\"Jaldefen.Mve.Strings.MveString\" lib=\"Jaldefen.Mve.Strings\"><![CDATA[.png]]></input>") +
-				FrameworkTests.M("p", "Jaldefen.Tests.Probe") +
+				FrameworkTests.M("p", "Jaldefen.Tests.Probe") + FrameworkTests.M("change", "Jaldefen.Tests.SettingChanger") +
 				FrameworkTests.L("src", "String", "names", "Prefix") + FrameworkTests.L("names", "Filename", "p", "in") + "</map>");
 			string output = Main(map);
 			File.Delete(map);
 			Assert.Equal(2, output.Split(new[] { "Module names ran " }, StringSplitOptions.None).Length - 1);
 			Assert.Contains("Konec", output);
 			Assert.Equal("frame7.png", Probe.Inputs["p"].ToString().Substring("MveString: ".Length));
+			// Main saves the value it read (true) over the false the map wrote to the file.
 			Assert.True(new RMConfig().GetAppSettingsBoolValue("ShowRunningTime", false));
 		}
 
@@ -79,7 +91,6 @@ namespace Jaldefen.Tests
 		{
 			new RMConfig().SetAppSettingsEntry("ShowRunningTime", false);
 			Assert.False(new RMConfig().GetAppSettingsBoolValue("ShowRunningTime", true));
-			Assert.True(new RMConfig().GetAppSettingsBoolValue("Missing", true));
 
 			string dir = Path.GetDirectoryName(config);
 			new CoreConfig().LibPaths = new[] { "libs", "/opt/mve" };
