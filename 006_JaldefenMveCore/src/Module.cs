@@ -23,6 +23,7 @@ namespace Jaldefen.Mve.Core
 
 		internal Dictionary<string, InPort> inPorts = new Dictionary<string, InPort>();
 		internal Dictionary<string, OutPort> outPorts = new Dictionary<string, OutPort>();
+		private string name;
 
 		protected Module()
 		{
@@ -31,7 +32,11 @@ namespace Jaldefen.Mve.Core
 		/// <summary>
 		/// The instance name from the map.
 		/// </summary>
-		public string Name { get; set; }
+		public string Name
+		{
+			get { return name; }
+			set { name = value; }
+		}
 
 		/// <summary>
 		/// The module's work for one run.
@@ -67,12 +72,15 @@ namespace Jaldefen.Mve.Core
 
 		protected void AddOutPort(string name, Type type)
 		{
-			AddOutPort(name, type, true);
+			outPorts.Add(name, new OutPort(name, type, this));
 		}
 
+		/// <summary>
+		/// Adds an out-port; required changes nothing, as an out-port may always stay unlinked.
+		/// </summary>
 		protected void AddOutPort(string name, Type type, bool required)
 		{
-			outPorts.Add(name, new OutPort(name, type, this, required));
+			AddOutPort(name, type);
 		}
 
 		public bool ContainsOutPort(string name)
@@ -161,7 +169,9 @@ namespace Jaldefen.Mve.Core
 			if (port.Link == null)
 				return;
 			List<Module> chain = new List<Module>();
-			Runtime.AddUpstream(port.Link.From.Owner, chain, new HashSet<Module> { this });
+			HashSet<Module> visited = new HashSet<Module>();
+			visited.Add(this);
+			Runtime.AddUpstream(port.Link.From.Owner, chain, visited);
 			foreach (Module module in chain)
 				module.Run();
 		}
