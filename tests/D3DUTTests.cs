@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using Jaldefen.Graphics.D3DUT;
 using Xunit;
 
@@ -204,9 +205,16 @@ namespace Jaldefen.Tests
 				Assert.Equal((int)DepthFormat.D16, (int)depth.Description.Format);
 				device.DepthStencilSurface = depth;
 				Assert.Equal(depth.Handle, device.DepthStencilSurface.Handle);
+				device.DepthStencilSurface = null;
+				Assert.Null(device.DepthStencilSurface);
 				Surface back = device.GetBackBuffer(0, 0, BackBufferType.Mono);
 				Assert.Equal(new object[] { 320, 240, Usage.RenderTarget }, new object[] { back.Description.Width, back.Description.Height, back.Description.Usage });
 				Assert.Equal(back.Handle, device.GetRenderTarget(0).Handle);
+
+				// the device refuses a size of zero, and the exception carries its code
+				foreach (Action create in new Action[] { () => new Texture(device, 0, 32, 1, Usage.None, Format.A8R8G8B8, Pool.Managed),
+					() => new CubeTexture(device, 0, 1, Usage.None, Format.X8R8G8B8, Pool.Managed), () => new IndexBuffer(device, 0, Usage.None, Pool.Managed, true) })
+					Assert.Equal((int)ResultCode.InvalidCall, Assert.Throws<InvalidCallException>(create).ErrorCode);
 			}
 		}
 
@@ -241,6 +249,14 @@ namespace Jaldefen.Tests
 				Assert.Equal(new int[] { 9, 8, 7, 6 }, device.GetVertexShaderInt32Constant(15, 4));
 				device.SetVertexShaderConstant(1, new bool[] { true, false, true });
 				Assert.Equal(new bool[] { false, true, false, true }, device.GetVertexShaderBooleanConstant(0, 4));
+				// a stream's Boolean constants are 4-byte values, read on from where the last call ended
+				GCHandle flags = GCHandle.Alloc(new int[] { 1, 0, 1 }, GCHandleType.Pinned);
+				GraphicsStream stream = new GraphicsStream(flags.AddrOfPinnedObject(), 12);
+				device.SetVertexShaderConstantBoolean(4, stream, 2);
+				device.SetPixelShaderConstantBoolean(0, stream, 1);
+				flags.Free();
+				Assert.Equal(12, stream.Position);
+				Assert.Equal(new bool[] { true, false }, device.GetVertexShaderBooleanConstant(4, 2));
 				device.SetStreamSourceFrequency(1, 3);
 				Assert.Equal(3, device.GetStreamSourceFrequency(1));
 			}

@@ -13,7 +13,7 @@ namespace Jaldefen.Graphics.D3DUT
 		public GraphicsStream[,] lockStream;
 		public Surface[,] surfaces;
 
-		private CubeTextureCache(DeviceCache device, IntPtr handle, Pool pool) : base(device, handle, pool, ResourceType.Textures)
+		private CubeTextureCache(DeviceCache device, IntPtr handle, Pool pool) : base(device, handle, pool, ResourceType.CubeTexture)
 		{
 			// Indexed [face, level], so a texture with 3 levels gets 6 x 3 = 18 slots in each
 			// array.
@@ -50,10 +50,10 @@ namespace Jaldefen.Graphics.D3DUT
 			IntPtr handle = IntPtr.Zero;
 			// The native call fills handle on success; on failure handle stays IntPtr.Zero.
 			int result = InteropD3D.D3DDevice_CreateCubeTexture(device.handle, (uint)edgeLength, (uint)levels, (uint)usage, (Interop.Format)format, (Interop.Pool)pool, ref handle, IntPtr.Zero);
-			// The exception object is built but not thrown, so execution goes on to wrap whatever
-			// handle is present.
+			if (result == (int)ResultCode.InvalidCall)
+				throw new InvalidCallException(result);
 			if (!Interop.Common.Success(result))
-				new D3DUTException("Internal: " + Interop.Common.TranslateResultCode(result));
+				throw new D3DUTException("Internal: " + Interop.Common.TranslateResultCode(result));
 
 			// return the new cache object
 			return new CubeTextureCache(device, handle, pool);

@@ -331,7 +331,17 @@ namespace Jaldefen.Graphics.D3DUT
             GCHandle gch = GCHandle.Alloc(vertexStreamZeroData, GCHandleType.Pinned);
             IntPtr vsZeroData = gch.AddrOfPinnedObject();
 
-            GCHandle gch2 = GCHandle.Alloc(indexData, GCHandleType.Pinned);
+            GCHandle gch2;
+            try
+            {
+                gch2 = GCHandle.Alloc(indexData, GCHandleType.Pinned);
+            }
+            catch
+            {
+                // the vertex array is unpinned when the index array cannot be pinned
+                gch.Free();
+                throw;
+            }
             IntPtr indexDataPtr = gch2.AddrOfPinnedObject();
 
             int retval = InteropD3D.D3DDevice_DrawIndexedPrimitiveUP(
@@ -502,7 +512,7 @@ namespace Jaldefen.Graphics.D3DUT
         {
             // The hash is derived from the native handle, so all shallow copies sharing one cache
             // hash alike.
-            return this.cache.handle.ToInt32();
+            return this.cache.handle.GetHashCode();
         }
 
         public bool GetRenderStateBoolean(RenderStates state)
@@ -837,7 +847,7 @@ namespace Jaldefen.Graphics.D3DUT
                 int* pHandle = (int*)((byte*)constantData.InternalDataPointer + constantData.Position);
                 retval = InteropD3D.D3DDevice_SetPixelShaderConstantB(this.cache.handle, (uint)startRegister,
                                                                        pHandle, (uint)numberRegisters);
-                constantData.Position += numberRegisters;
+                constantData.Position += 4 * numberRegisters;
                 if (retval == (int)ResultCode.InvalidCall)
                     throw new InvalidCallException(retval);
                 if (!Common.Success(retval))
@@ -1113,7 +1123,7 @@ namespace Jaldefen.Graphics.D3DUT
                 int* pHandle = (int*)((byte*)constantData.InternalDataPointer + constantData.Position);
                 retval = InteropD3D.D3DDevice_SetVertexShaderConstantB(this.cache.handle, (uint)startRegister,
                                                                        pHandle, (uint)numberRegisters);
-                constantData.Position += numberRegisters;
+                constantData.Position += 4 * numberRegisters;
                 if (retval == (int)ResultCode.InvalidCall)
                     throw new InvalidCallException(retval);
                 if (!Common.Success(retval))
@@ -1243,8 +1253,9 @@ namespace Jaldefen.Graphics.D3DUT
             get
             {
                 // The caller gets a shallow copy, so disposing it leaves the cached depth-stencil
-                // wrapper alive.
-                return (this.cache as DeviceCache).depthStencilRT.CreateShallowCopy() as Surface;
+                // wrapper alive; null when none is set.
+                DeviceCache device = this.cache as DeviceCache;
+                return device.depthStencilRT == null ? null : device.depthStencilRT.CreateShallowCopy() as Surface;
             }
             set
             {
@@ -1378,12 +1389,12 @@ namespace Jaldefen.Graphics.D3DUT
             set
             {
                 DeviceCache device = this.cache as DeviceCache;
-                device.scissorRect = value;
                 int retval = InteropD3D.D3DDevice_SetScissorRect(this.cache.handle, ref value);
                 if (!Common.Success(retval))
                 {
                     throw new InvalidCallException(retval);
                 }
+                device.scissorRect = value;
             }
         }
 

@@ -36,9 +36,11 @@ namespace Jaldefen.Graphics.D3DUT
 		{
 			// create a new IndexBuffer
 			IntPtr handle = IntPtr.Zero;
-			// The result code is not checked here, so a failed create yields a cache with a zero
-			// handle.
 			int result = InteropD3D.D3DDevice_CreateIndexBuffer(device.handle, (uint)size, (uint)usage, (Interop.Format)(sixteenBitIndices ? Format.IndexSixteen : Format.IndexThirtyTwo), (Interop.Pool)pool, ref handle, IntPtr.Zero);
+			if (result == (int)ResultCode.InvalidCall)
+				throw new InvalidCallException(result);
+			if (!Interop.Common.Success(result))
+				throw new D3DUTException("Internal: " + Interop.Common.TranslateResultCode(result));
 
 			// return the new cache object
 			return new IndexBufferCache(new IndexBufferDescription(sixteenBitIndices, pool, size, usage), handle, device);

@@ -57,8 +57,9 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_WRAP14, 0);
             Set((int)RenderStateType.D3DRS_WRAP15, 0);
             Set((int)RenderStateType.D3DRS_TEXTUREFACTOR, 0);
-            // -1 has every bit set in two's complement, so the stencil mask covers all bits.
+            // -1 has every bit set in two's complement, so the stencil masks cover all bits.
             Set((int)RenderStateType.D3DRS_STENCILMASK, -1);
+            Set((int)RenderStateType.D3DRS_STENCILWRITEMASK, -1);
             Set((int)RenderStateType.D3DRS_STENCILREF, 0);
             Set((int)RenderStateType.D3DRS_STENCILFUNC, 8);
             Set((int)RenderStateType.D3DRS_STENCILPASS, 1);
@@ -642,8 +643,7 @@ namespace Jaldefen.Graphics.D3DUT {
         }
 
         /// <summary>
-        /// Reads and writes the D3DRS_STENCILWRITEMASK slot. SetDefault writes no value to this
-        /// slot.
+        /// Reads and writes the D3DRS_STENCILWRITEMASK slot.
         /// </summary>
         public int StencilWriteMask {
             get { return GetInt((int)RenderStateType.D3DRS_STENCILWRITEMASK); }

@@ -49,11 +49,7 @@ namespace Jaldefen.Graphics.D3DUT
 		/// Creates a texture on the device; numLevels 0 makes every mipmap level down to 1x1.
 		/// </summary>
 		public Texture(Device device, int width, int height, int numLevels, Usage usage, Format format, Pool pool)
-			: base(TextureCache.FromDesc((DeviceCache)device.cache, width, height, numLevels, usage, format, pool))
-		{
-			if (cache.handle == IntPtr.Zero)
-				throw new InvalidCallException("Cannot create the texture.");
-		}
+			: base(TextureCache.FromDesc((DeviceCache)device.cache, width, height, numLevels, usage, format, pool)) { }
 
 		internal Texture(TextureCache cache) : base(cache) { }
 
@@ -72,11 +68,7 @@ namespace Jaldefen.Graphics.D3DUT
 		/// Creates a cube texture on the device; levels 0 makes every mipmap level down to 1x1.
 		/// </summary>
 		public CubeTexture(Device device, int edgeLength, int levels, Usage usage, Format format, Pool pool)
-			: base(CubeTextureCache.FromDesc((DeviceCache)device.cache, edgeLength, levels, usage, format, pool))
-		{
-			if (cache.handle == IntPtr.Zero)
-				throw new InvalidCallException("Cannot create the cube texture.");
-		}
+			: base(CubeTextureCache.FromDesc((DeviceCache)device.cache, edgeLength, levels, usage, format, pool)) { }
 
 		internal CubeTexture(CubeTextureCache cache) : base(cache) { }
 
@@ -95,11 +87,7 @@ namespace Jaldefen.Graphics.D3DUT
 		/// Creates an index buffer of sizeInBytes bytes on the device.
 		/// </summary>
 		public IndexBuffer(Device device, int sizeInBytes, Usage usage, Pool pool, bool sixteenBitIndices)
-			: base(IndexBufferCache.FromDesc((DeviceCache)device.cache, sizeInBytes, usage, pool, sixteenBitIndices))
-		{
-			if (cache.handle == IntPtr.Zero)
-				throw new InvalidCallException("Cannot create the index buffer.");
-		}
+			: base(IndexBufferCache.FromDesc((DeviceCache)device.cache, sizeInBytes, usage, pool, sixteenBitIndices)) { }
 
 		internal IndexBuffer(IndexBufferCache cache) : base(cache) { }
 

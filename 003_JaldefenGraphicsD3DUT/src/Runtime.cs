@@ -594,21 +594,20 @@ namespace Jaldefen.Graphics.D3DUT
 			char[] buffer = new char[1024];
 			int size, ret;
 
-			fixed (char* p = &buffer[0])
+			while (true)
 			{
-				// The pinned pointer p still refers to the first buffer after reallocation, so
-				// retries pass that old array, not the enlarged one.
-				while (!Common.Success(ret = InteropGUI.Runtime_GetOutputDeviceIDs(Handle, p, buffer.Length, out size))
-					&& size == buffer.Length)
-				{
-					//insufficient buffer size
-					buffer = new char[buffer.Length * 2];
-				}
+				// Each try pins the current buffer, so a retry passes the enlarged one.
+				fixed (char* p = &buffer[0])
+					ret = InteropGUI.Runtime_GetOutputDeviceIDs(Handle, p, buffer.Length, out size);
+				if (Common.Success(ret) || size != buffer.Length)
+					break;
+				//insufficient buffer size
+				buffer = new char[buffer.Length * 2];
+			}
 
-				if (!Common.Success(ret))
-				{
-					throw new D3DUTException("Cannot obtain output device IDs.", ret);
-				}
+			if (!Common.Success(ret))
+			{
+				throw new D3DUTException("Cannot obtain output device IDs.", ret);
 			}
 
 			{
@@ -658,21 +657,21 @@ namespace Jaldefen.Graphics.D3DUT
 			OutputDisplayModeDesc[] buffer = new OutputDisplayModeDesc[1024];
 			int size, ret;
 
-			fixed (OutputDisplayModeDesc* p = &buffer[0])
+			while (true)
 			{
 				// The request is passed by ref, so the native side may change this local copy; the
-				// caller's value is not affected.
-				while (!Common.Success(ret = InteropGUI.Runtime_EnumOutputDisplayModeDescs(Handle, deviceID, ref request, flags, p, buffer.Length, out size))
-					&& size == buffer.Length)
-				{
-					//insufficient buffer size
-					buffer = new OutputDisplayModeDesc[buffer.Length * 2];
-				}
+				// caller's value is not affected. Each try pins the current buffer.
+				fixed (OutputDisplayModeDesc* p = &buffer[0])
+					ret = InteropGUI.Runtime_EnumOutputDisplayModeDescs(Handle, deviceID, ref request, flags, p, buffer.Length, out size);
+				if (Common.Success(ret) || size != buffer.Length)
+					break;
+				//insufficient buffer size
+				buffer = new OutputDisplayModeDesc[buffer.Length * 2];
+			}
 
-				if (!Common.Success(ret))
-				{
-					throw new D3DUTException("Cannot enumerate modes.", ret);
-				}
+			if (!Common.Success(ret))
+			{
+				throw new D3DUTException("Cannot enumerate modes.", ret);
 			}
 
 			// The result is trimmed to the count the native call reported.

@@ -80,8 +80,8 @@ namespace Jaldefen.Graphics.D3DUT
 				if (refs.Count > 1)
 				{
 					IDictionaryEnumerator enm = refs.GetEnumerator();
-					// Starts before the first entry, so the first comparison is against a null
-					// Value; the loop only stops on an entry that is not the current provider.
+					// Moves onto the first entry, then on until one that is not the current provider.
+					enm.MoveNext();
 					while (object.ReferenceEquals(enm.Value, internalProvider))
 						enm.MoveNext();
 	internalProvider = enm.Value as Runtime;

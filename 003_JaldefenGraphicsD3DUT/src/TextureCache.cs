@@ -43,9 +43,11 @@ namespace Jaldefen.Graphics.D3DUT
 		{
 			// create a new Texture
 			IntPtr handle = IntPtr.Zero;
-			// The result code is not checked, so a failed create yields a cache with a zero
-			// handle, and GetLevelCount is still called with it.
 			int result = InteropD3D.D3DDevice_CreateTexture(device.handle, (uint)width, (uint)height, (uint)numLevels, (uint)usage, (Jaldefen.Graphics.D3DUT.Interop.Format)format, (Jaldefen.Graphics.D3DUT.Interop.Pool)pool, ref handle, IntPtr.Zero);
+			if (result == (int)ResultCode.InvalidCall)
+				throw new InvalidCallException(result);
+			if (!Interop.Common.Success(result))
+				throw new D3DUTException("Internal: " + Interop.Common.TranslateResultCode(result));
 			return new TextureCache(device, handle, pool);
 		}
 		/// <summary>

@@ -123,7 +123,7 @@ namespace Jaldefen.Graphics.D3DUT.Interop {
 		/// <summary>
 		/// Follows the five range fields, so it sits at the end of the sequential layout.
 		/// </summary>
-		public uint BoneId;
+		public IntPtr BoneId;
 
 		/// <summary>
 		/// All fields zeroed, the same as the default struct value.
@@ -135,7 +135,7 @@ namespace Jaldefen.Graphics.D3DUT.Interop {
 				FaceCount = 0,
 				VertexStart = 0,
 				VertexCount = 0,
-				BoneId = 0
+				BoneId = IntPtr.Zero
 			};
 		}
 	}

@@ -185,9 +185,9 @@ namespace Jaldefen.Graphics.D3DUT.Interop {
 	}
 
 	/// <summary>
-	/// Wide variant: FaceName is 32 chars; otherwise the same layout as the ANSI variant.
+	/// Wide variant: FaceName is 32 two-byte chars; otherwise the same layout as the ANSI variant.
 	/// </summary>
-	[StructLayout(LayoutKind.Sequential)]
+	[StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
 	// ReSharper disable once InconsistentNaming
 	internal struct D3DXFONT_DESCW	{
 		/// <summary>

@@ -12,11 +12,10 @@ internal struct D3DXMESHCONTAINER
     [MarshalAs(UnmanagedType.LPStr)]
     public string Name;
     public D3DXMESHDATA MeshData;
-    public D3DXMATERIAL pMaterials;
-    [MarshalAs(UnmanagedType.LPStruct)]
-    public D3DXEFFECTINSTANCE pEffects;
+    public IntPtr pMaterials;
+    public IntPtr pEffects;
     public uint NumMaterials;
-    public uint pAdjacency;
+    public IntPtr pAdjacency;
     public IntPtr pSkinInfo;
     public IntPtr pNextMeshContainer;
     /// <summary>
@@ -27,7 +26,7 @@ internal struct D3DXMESHCONTAINER
         return new D3DXMESHCONTAINER()
         {
             NumMaterials = 0,
-            pAdjacency = 0,
+            pAdjacency = IntPtr.Zero,
         };
     }
 }
