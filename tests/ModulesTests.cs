@@ -49,6 +49,25 @@ namespace Jaldefen.Tests
 		}
 	}
 
+	/// <summary>
+	/// Test module: sends a new copy of its input mesh each run, with a new cell array "u".
+	/// </summary>
+	public class CellRenewer : Module
+	{
+		public CellRenewer()
+		{
+			AddInPort("in", typeof(TriangleMesh));
+			AddOutPort("out", typeof(TriangleMesh));
+		}
+
+		public override void Execute()
+		{
+			TriangleMesh mesh = (TriangleMesh)((TriangleMesh)GetInput("in")).ShallowCopy();
+			mesh.AddCells("u", new UniformDataArray(typeof(MveInt), 0));
+			SetOutput("out", mesh);
+		}
+	}
+
 	[Collection("Runtime")]
 	public class ModulesTests
 	{
@@ -178,6 +197,12 @@ namespace Jaldefen.Tests
 			// No triangle uses point 4: it falls back to the x axis.
 			AssertPoint(-1, 0, 0, normal(4));
 			Assert.Equal(new[] { false, true }, Sink.Last.Same);
+
+			// A new input mesh whose triangles are the same but whose other cell array is new.
+			Run(2, M("c", "Jaldefen.Tests.CellRenewer", In("in", "Visualization.TriangleMesh", Points("0 0 0", "1 0 0", "0 1 0", "0 0 1") + Triangles)),
+				M("m", "Examples.NormalComputer"), M("s", "Jaldefen.Tests.Sink"), L("c", "out", "m", "TriangleMesh"), L("m", "Computed TriangleMesh", "s", "in"));
+			Module computer = Sink.Last.GetInPort("in").Link.From.Owner;
+			Assert.Same(((TriangleMesh)computer.GetInput("TriangleMesh")).GetCells("u"), ((TriangleMesh)Sink.Last.GetInput("in")).GetCells("u"));
 		}
 
 		[Fact]
@@ -202,6 +227,19 @@ namespace Jaldefen.Tests
 				"Output mesh", linkMix ? M("sin", "Examples.Sinus", In("in", "Numerics.Scalar", "1.5707963267948966")) + L("sin", "out", "m", "Mix") : "");
 			AssertPoint(Math.Round(4 * weight, 12), Math.Round(8 * weight, 12), 0, grid.Points[0]);
 			AssertPoint(2, 0, Math.Round(4 * weight, 12), grid.Points[1]);
+		}
+
+		[Fact]
+		public void PointInterpolatorBlendsAnewWhenItsInterpolatorChanges()
+		{
+			MapModule map = Run(1, M("m", "Examples.PointInterpolator", P("Mix", "0.25") +
+				In("Mesh A", "Visualization.UnstrGrid", Points("0 0 0")) + In("Mesh B", "Visualization.UnstrGrid", Points("4 0 0"))),
+				M("s", "Jaldefen.Tests.Sink"), L("m", "Output mesh", "s", "in"));
+			Module interpolator = Sink.Last.GetInPort("in").Link.From.Owner;
+			System.Reflection.PropertyInfo property = interpolator.GetType().GetProperty("Interpolator");
+			property.SetValue(interpolator, Enum.Parse(property.PropertyType, "Cosine"));
+			new Runtime { Map = map }.Execute(1);
+			AssertPoint(Math.Round(4 * 0.14644660940672624, 12), 0, 0, ((UnstrGrid)Sink.Last.GetInput("in")).Points[0]);
 		}
 
 		[Fact]
@@ -295,6 +333,13 @@ namespace Jaldefen.Tests
 			new Runtime { Map = map }.Execute(1);
 			UniformDataArray elevation = ((Mesh)Sink.Last.GetInput("in")).GetPointAttrs("Scalar");
 			Assert.Equal(new[] { 0, 1, 0.75 }, new[] { ((Scalar)elevation[0]).Value, ((Scalar)elevation[1]).Value, ((Scalar)elevation[2]).Value });
+
+			// The mesh is flat along Z.
+			using (ModuleSetup setup = filter.InvokeSetup())
+				((Forms.RadioButton)setup.Controls[2]).Checked = true;
+			new Runtime { Map = map }.Execute(1);
+			elevation = ((Mesh)Sink.Last.GetInput("in")).GetPointAttrs("Scalar");
+			Assert.Equal(new[] { 0.0, 0, 0 }, new[] { ((Scalar)elevation[0]).Value, ((Scalar)elevation[1]).Value, ((Scalar)elevation[2]).Value });
 		}
 
 		[Fact]

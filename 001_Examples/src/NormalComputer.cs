@@ -76,19 +76,24 @@ namespace Examples
 			{
 				TriangleMesh tm = (TriangleMesh) GetInput("TriangleMesh");
 
-                // Reuses the cached output when the points are unchanged and the cell sets match;
-                // note it returns as soon as one matching cell array is found.
+                // Reuses the cached output when the points are unchanged and every cell array
+                // matches.
                 if (this.output != null && paramsChanged == false && this.output.Points.ModificationTime == tm.Points.ModificationTime
                     && this.output.GetCellIds().Count == tm.GetCellIds().Count)
                 {
+                    bool cellsSame = true;
                     foreach (string cellId in this.output.GetCellIds())
                     {
-                        if (tm.GetCellIds().Contains(cellId) &&
-                            this.output.GetCells(cellId).ModificationTime == tm.GetCells(cellId).ModificationTime)
+                        if (!tm.GetCellIds().Contains(cellId) ||
+                            this.output.GetCells(cellId).ModificationTime != tm.GetCells(cellId).ModificationTime)
                         {
-                            SetOutput("Computed TriangleMesh", this.output, false);
-                            return;
+                            cellsSame = false;
                         }
+                    }
+                    if (cellsSame)
+                    {
+                        SetOutput("Computed TriangleMesh", this.output, false);
+                        return;
                     }
                 }
 

@@ -34,28 +34,32 @@ namespace Examples
 			// Creates or overwrites the file at that path.
 			StreamWriter output = new StreamWriter(fileName);
 
-			UniformDataArray vertices = iMesh.Points;
-			// Only the first triangle cell array is written.
-			UniformDataArray triangles = iMesh.GetCells(typeof(Triangle))[0];
-
-			for(int i=0; i<vertices.Count; i++)
+			try
 			{
-				Point3D p = (Point3D) vertices[i];
-				// Globals.nfi keeps the number format independent of the current culture so the
-				// decimal separator stays a point.
-				output.WriteLine("v "+p.X.ToString(Globals.nfi)+" "+p.Y.ToString(Globals.nfi)+" "+p.Z.ToString(Globals.nfi));
-			}
+				UniformDataArray vertices = iMesh.Points;
+				// Only the first triangle cell array is written.
+				UniformDataArray triangles = iMesh.GetCells(typeof(Triangle))[0];
 
-			for(int i=0; i<triangles.Count; i++)
+				for(int i=0; i<vertices.Count; i++)
+				{
+					Point3D p = (Point3D) vertices[i];
+					// Globals.nfi keeps the number format independent of the current culture so the
+					// decimal separator stays a point.
+					output.WriteLine("v "+p.X.ToString(Globals.nfi)+" "+p.Y.ToString(Globals.nfi)+" "+p.Z.ToString(Globals.nfi));
+				}
+
+				for(int i=0; i<triangles.Count; i++)
+				{
+					Triangle t = (Triangle) triangles[i];
+					// OBJ face indices are 1-based, so vertex 0 is written as 1.
+					output.WriteLine("f "+(t.V1+1)+" "+(t.V2+1)+" "+(t.V3+1));
+				}
+			}
+			finally
 			{
-				Triangle t = (Triangle) triangles[i];
-				// OBJ face indices are 1-based, so vertex 0 is written as 1.
-				output.WriteLine("f "+(t.V1+1)+" "+(t.V2+1)+" "+(t.V3+1));
+				// Close flushes the buffered lines, and frees the file when writing fails.
+				output.Close();
 			}
-
-			// Close flushes the buffered lines; if an exception occurs earlier the file is left
-			// open.
-			output.Close();
 		}
 	}
 }

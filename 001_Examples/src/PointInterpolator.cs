@@ -35,9 +35,7 @@ namespace Examples
 		public interpolator Interpolator
 		{
 			get {return interp;}
-			// Unlike Mix, changing the interpolator does not set paramsChanged, so it takes effect
-			// only on the next input change.
-			set {interp=value;}
+			set {interp=value; paramsChanged=true;}
 		}
 
 		public double Mix

@@ -24,7 +24,7 @@ namespace Jaldefen.Mve.Strings {
     public void WriteData(XmlTextWriter xmlTextWriter) {
       // CDATA cannot contain its own terminator, so such strings are refused rather than written
       // as broken XML.
-      if (Value.IndexOf("]]>") != -1)
+      if (Value != null && Value.IndexOf("]]>") != -1)
         throw new MveException(this, "String that contains ']]>' as a substring cannot be serialized to XML");
 
       xmlTextWriter.WriteCData(Value);
@@ -65,7 +65,7 @@ namespace Jaldefen.Mve.Strings {
     }
 
     public override int GetHashCode() {
-      return Value.GetHashCode();
+      return Value == null ? 0 : Value.GetHashCode();
     }
 
     public string[] LibNames {

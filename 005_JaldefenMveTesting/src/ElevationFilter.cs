@@ -54,9 +54,9 @@ namespace Jaldefen.Mve.Testing
             for (int i = 0; i < mesh.Points.Count; i++)
             {
                 // Maps the lowest point on the axis to 0 and the highest to 1; with min 2 and max
-                // 6 a point at 5 gets 0.75. A mesh flat along the axis makes length zero, so the
-                // division gives no usable result.
-                Result[i] = new Scalar((((Point3D)mesh.Points[i])[axis] - min) / length);
+                // 6 a point at 5 gets 0.75. A mesh flat along the axis has length zero, and every
+                // point gets 0.
+                Result[i] = new Scalar(length == 0 ? 0 : (((Point3D)mesh.Points[i])[axis] - min) / length);
             }
             //Join point attributesm with result mesh
             Outputmesh.AddPointAttrs(typeof(Scalar).Name,Result);

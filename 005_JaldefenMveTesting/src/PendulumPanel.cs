@@ -38,6 +38,10 @@ namespace Jaldefen.Mve.Testing
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                this.stone.Dispose();
+            }
             base.Dispose(disposing);
         }
 
