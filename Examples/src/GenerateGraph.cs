@@ -51,14 +51,14 @@ namespace Examples
 		{
 			// Always sized by numSamps, which the setter keeps positive.
 			VectorND result=new VectorND(new double[numSamps]);
-			MveInt isInfo=new MveInt();
+			MveInt sampleNumber=new MveInt();
 		
 			for(int i=0;i<numSamps;i++)
 			{
-				isInfo.Value=i;
+				sampleNumber.Value=i;
 				// Publishes the current index before pulling y, so the upstream function is
 				// evaluated for this sample number.
-				this.SetOutput("Sample number",isInfo);
+				this.SetOutput("Sample number",sampleNumber);
 				// Forces the upstream chain to recompute for the new sample; without it every
 				// sample would read the same stale value.
 				UpdateInput("y");

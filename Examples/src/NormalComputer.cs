@@ -126,7 +126,7 @@ namespace Examples
 					}
 					counter++;
 					// Reports progress every 1000 triangles, e.g. 3000 of 12000 reports 0.25.
-					if (counter % 1000 == 0) {ProgressInfo((float) counter / (float) triangles.Count);}
+					if (counter % 1000 == 0) {ProgressInfo((float) counter / triangles.Count);}
 				}
 
 				for (int i = 0; i < normals.Count; i++)
@@ -140,8 +140,7 @@ namespace Examples
 					
 					if (invertNormals)
 					{
-						Normal3D nrm2 = new Normal3D(-nrm.Nx, -nrm.Ny, -nrm.Nz);
-						normals[i] = nrm2;
+						normals[i] = new Normal3D(-nrm.Nx, -nrm.Ny, -nrm.Nz);
 					}
 					else
 						normals[i] = nrm;

@@ -20,8 +20,7 @@ namespace Jaldefen.Mve.RunMap
 
             // Result windows get their own message loop here, so the pipeline can keep running on
             // the main thread while they stay responsive.
-            ThreadStart thStart = new ThreadStart(ThreadProc);
-            Thread thForms = new Thread(thStart);
+            Thread thForms = new Thread(new ThreadStart(ThreadProc));
             // Windows Forms needs a single-threaded apartment, so the state must be set before
             // Start; it cannot be changed once the thread runs.
             thForms.SetApartmentState(ApartmentState.STA);

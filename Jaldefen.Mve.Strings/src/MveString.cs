@@ -44,7 +44,6 @@ namespace Jaldefen.Mve.Strings {
     /// </summary>
     /// <returns>true, if MveString is self-consistent</returns>
     public bool CheckConsistence() {
-      string tmp = Value;
       return true;
     }
 

@@ -24,13 +24,13 @@ namespace Jaldefen.Mve.Testing
         public override void Execute()
         {
                    // Get input data.
-            UnstrGrid data = (UnstrGrid)((DataObject)this.GetInput("in")).DeepCopy();
+            UnstrGrid data = (UnstrGrid)this.GetInput("in").DeepCopy();
 
             // Change first point.
             data.Points[0] = new Point3D(10, 0, 0);
 
             // Set output.
-            this.SetOutput("out", (Jaldefen.Mve.Core.IDataObject)data);
+            this.SetOutput("out", data);
         }
     }
 }
