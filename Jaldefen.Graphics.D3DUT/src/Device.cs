@@ -70,7 +70,7 @@ namespace Jaldefen.Graphics.D3DUT
         public bool CheckCooperativeLevel()
         {
             int retval = InteropD3D.D3DDevice_TestCooperativeLevel(this.cache.handle);
-            if(retval == 0)
+            if(retval == (int)ResultCode.Success)
                 return true;
             return false;
         }
@@ -80,7 +80,7 @@ namespace Jaldefen.Graphics.D3DUT
             // The raw native code is cast to ResultCode even when the enum has no member with that
             // value.
             result = (ResultCode)InteropD3D.D3DDevice_TestCooperativeLevel(this.cache.handle);
-            if((int)result == 0)
+            if(result == ResultCode.Success)
                 return true;
             return false;
         }
@@ -158,10 +158,8 @@ namespace Jaldefen.Graphics.D3DUT
             IntPtr surface = IntPtr.Zero;
             // The casts between enum types rely on both enums using the same numeric values.
             Interop.Format f = (Interop.Format)format;
-            MultiSampleType m = multiSample;
-            IntPtr shared = IntPtr.Zero;
             int retval = InteropD3D.D3DDevice_CreateDepthStencilSurface(this.cache.handle, (uint)width, (uint)height,
-                                                                        f, m, (uint)multiSampleQuality, 
+                                                                        f, multiSample, (uint)multiSampleQuality, 
                                                                         Common.BoolToInt(discard), 
                                                                         ref surface, IntPtr.Zero);
             // The specific codes are matched before the general success test. Reordering them
@@ -188,9 +186,7 @@ namespace Jaldefen.Graphics.D3DUT
 
         public Surface CreateOffscreenPlainSurface(int width, int height, Format format, Pool pool)
         {
-            IntPtr
-            surface = IntPtr.Zero,
-            sharedHandle = IntPtr.Zero;
+            IntPtr surface = IntPtr.Zero;
             Interop.Format f = (Interop.Format)format;
             Interop.Pool p = (Interop.Pool)pool;
             int retval = InteropD3D.D3DDevice_CreateOffscreenPlainSurface(this.cache.handle, (uint)width, (uint)height,
@@ -209,11 +205,10 @@ namespace Jaldefen.Graphics.D3DUT
                                           bool lockable)
         {
             Interop.Format f = (Interop.Format)format;
-            MultiSampleType m = multiSample;
             IntPtr surface = IntPtr.Zero;
             // The lockable flag travels as 1 or 0.
             int retval = InteropD3D.D3DDevice_CreateRenderTarget(this.cache.handle, (uint)width, (uint)height, f,
-                                                                 m, (uint)multiSampleQuality, lockable?1:0, ref
+                                                                 multiSample, (uint)multiSampleQuality, lockable?1:0, ref
                                                                  surface, IntPtr.Zero);
             switch ((ResultCode)retval)
             {
@@ -322,7 +317,7 @@ namespace Jaldefen.Graphics.D3DUT
             // Picks the native index format from the flag. With true, indexData must hold 2-byte
             // elements, such as a short array. With false, it must hold 4-byte elements, such as
             // an int array. The flag and the array's element size have to agree.
-            Interop.Format indexFormat = (Interop.Format)(sixteenBitIndices?Interop.Format.Index16:Interop.Format.Index32);
+            Interop.Format indexFormat = sixteenBitIndices?Interop.Format.Index16:Interop.Format.Index32;
 
             // Both arrays are pinned so the garbage collector cannot move them while native code
             // reads them. Each object must be a blittable array or value, or GCHandle.Alloc throws
@@ -331,10 +326,10 @@ namespace Jaldefen.Graphics.D3DUT
             GCHandle gch = GCHandle.Alloc(vertexStreamZeroData, GCHandleType.Pinned);
             IntPtr vsZeroData = gch.AddrOfPinnedObject();
 
-            GCHandle gch2;
+            GCHandle indexGch;
             try
             {
-                gch2 = GCHandle.Alloc(indexData, GCHandleType.Pinned);
+                indexGch = GCHandle.Alloc(indexData, GCHandleType.Pinned);
             }
             catch
             {
@@ -342,7 +337,7 @@ namespace Jaldefen.Graphics.D3DUT
                 gch.Free();
                 throw;
             }
-            IntPtr indexDataPtr = gch2.AddrOfPinnedObject();
+            IntPtr indexDataPtr = indexGch.AddrOfPinnedObject();
 
             int retval = InteropD3D.D3DDevice_DrawIndexedPrimitiveUP(
                 device.handle,
@@ -360,7 +355,7 @@ namespace Jaldefen.Graphics.D3DUT
             gch.Free();
             // Both pins are released before the result is checked, so a failing result code still
             // unpins the arrays.
-            gch2.Free();
+            indexGch.Free();
 
             if (retval == (int)ResultCode.InvalidCall)
                 throw new InvalidCallException(retval);
@@ -700,10 +695,9 @@ namespace Jaldefen.Graphics.D3DUT
 
         public void Present()
         {
-            IntPtr handle = this.cache.handle;
             // Zero pointers for the source and destination rectangles, window override and dirty
             // region present the whole back buffer to the device's default window.
-            int retval = InteropD3D.D3DDevice_Present(handle, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            int retval = InteropD3D.D3DDevice_Present(this.cache.handle, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
             // DeviceNotReset is raised as DeviceLostException too. One catch therefore covers both
             // a device that is lost and one that is waiting to be reset.
             switch((ResultCode)retval)
@@ -774,12 +768,12 @@ namespace Jaldefen.Graphics.D3DUT
             {
                 // Each bool is widened to a 4-byte 1 or 0, because the native call reads
                 // integer-sized booleans. An empty array throws when element 0 is fixed.
-                int[] b = new int[constantData.Length];
+                int[] booleanConstants = new int[constantData.Length];
                 for (int i = 0; i < constantData.Length; i++)
-                    b[i] = constantData[i] ? 1 : 0;
+                    booleanConstants[i] = constantData[i] ? 1 : 0;
 
                 int retval;
-                fixed (int* pHandle = &b[0])
+                fixed (int* pHandle = &booleanConstants[0])
                 {
                     retval = InteropD3D.D3DDevice_SetPixelShaderConstantB(this.cache.handle, (uint)startRegister,
                                                                            pHandle, (uint)constantData.Length);
@@ -1052,12 +1046,12 @@ namespace Jaldefen.Graphics.D3DUT
             {
                 // Each bool is widened to a 4-byte 1 or 0 for the native call. An empty array
                 // throws when element 0 is fixed.
-                int[] b = new int[constantData.Length];
+                int[] booleanConstants = new int[constantData.Length];
                 for (int i = 0; i < constantData.Length; i++)
-                    b[i] = constantData[i] ? 1 : 0;
+                    booleanConstants[i] = constantData[i] ? 1 : 0;
 
                 int retval;
-                fixed (int* pHandle = &b[0])
+                fixed (int* pHandle = &booleanConstants[0])
                 {
                     retval = InteropD3D.D3DDevice_SetVertexShaderConstantB(this.cache.handle, (uint)startRegister,
                                                                            pHandle, (uint)constantData.Length);
