@@ -29,10 +29,10 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_POINTSCALEENABLE, false);
             Set((int)RenderStateType.D3DRS_POINTSPRITEENABLE, false);
             Set((int)RenderStateType.D3DRS_POINTSIZE_MIN, 1.0f);
-            Set((int)RenderStateType.D3DRS_EMISSIVEMATERIALSOURCE, 0);
-            Set((int)RenderStateType.D3DRS_AMBIENTMATERIALSOURCE, 0);
-            Set((int)RenderStateType.D3DRS_SPECULARMATERIALSOURCE, 2);
-            Set((int)RenderStateType.D3DRS_DIFFUSEMATERIALSOURCE, 1);
+            Set((int)RenderStateType.D3DRS_EMISSIVEMATERIALSOURCE, (int)ColorSource.Material);
+            Set((int)RenderStateType.D3DRS_AMBIENTMATERIALSOURCE, (int)ColorSource.Material);
+            Set((int)RenderStateType.D3DRS_SPECULARMATERIALSOURCE, (int)ColorSource.Color2);
+            Set((int)RenderStateType.D3DRS_DIFFUSEMATERIALSOURCE, (int)ColorSource.Color1);
             Set((int)RenderStateType.D3DRS_NORMALIZENORMALS, false);
             Set((int)RenderStateType.D3DRS_LOCALVIEWER, true);
             Set((int)RenderStateType.D3DRS_COLORVERTEX, false);
@@ -61,10 +61,10 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_STENCILMASK, -1);
             Set((int)RenderStateType.D3DRS_STENCILWRITEMASK, -1);
             Set((int)RenderStateType.D3DRS_STENCILREF, 0);
-            Set((int)RenderStateType.D3DRS_STENCILFUNC, 8);
-            Set((int)RenderStateType.D3DRS_STENCILPASS, 1);
-            Set((int)RenderStateType.D3DRS_STENCILZFAIL, 1);
-            Set((int)RenderStateType.D3DRS_STENCILFAIL, 1);
+            Set((int)RenderStateType.D3DRS_STENCILFUNC, (int)Compare.Always);
+            Set((int)RenderStateType.D3DRS_STENCILPASS, (int)StencilOperation.Keep);
+            Set((int)RenderStateType.D3DRS_STENCILZFAIL, (int)StencilOperation.Keep);
+            Set((int)RenderStateType.D3DRS_STENCILFAIL, (int)StencilOperation.Keep);
             Set((int)RenderStateType.D3DRS_STENCILENABLE, false);
             Set((int)RenderStateType.D3DRS_RANGEFOGENABLE, false);
             Set((int)RenderStateType.D3DRS_FOGDENSITY, 1.0f);
@@ -75,18 +75,18 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_FOGENABLE, false);
             Set((int)RenderStateType.D3DRS_ALPHABLENDENABLE, false);
             Set((int)RenderStateType.D3DRS_DITHERENABLE, false);
-            Set((int)RenderStateType.D3DRS_ALPHAFUNC, 8);
+            Set((int)RenderStateType.D3DRS_ALPHAFUNC, (int)Compare.Always);
             Set((int)RenderStateType.D3DRS_ALPHAREF, 0);
-            Set((int)RenderStateType.D3DRS_ZFUNC, 4);
-            Set((int)RenderStateType.D3DRS_CULLMODE, 3);
-            Set((int)RenderStateType.D3DRS_DESTBLEND, 1);
-            Set((int)RenderStateType.D3DRS_SRCBLEND, 2);
+            Set((int)RenderStateType.D3DRS_ZFUNC, (int)Compare.LessEqual);
+            Set((int)RenderStateType.D3DRS_CULLMODE, (int)Cull.CounterClockwise);
+            Set((int)RenderStateType.D3DRS_DESTBLEND, (int)Blend.Zero);
+            Set((int)RenderStateType.D3DRS_SRCBLEND, (int)Blend.One);
             Set((int)RenderStateType.D3DRS_LASTPIXEL, true);
             Set((int)RenderStateType.D3DRS_ALPHATESTENABLE, false);
             Set((int)RenderStateType.D3DRS_ZWRITEENABLE, true);
-            Set((int)RenderStateType.D3DRS_BLENDOPALPHA, 1);
-            Set((int)RenderStateType.D3DRS_DESTBLENDALPHA, 1);
-            Set((int)RenderStateType.D3DRS_SRCBLENDALPHA, 2);
+            Set((int)RenderStateType.D3DRS_BLENDOPALPHA, (int)BlendOperation.Add);
+            Set((int)RenderStateType.D3DRS_DESTBLENDALPHA, (int)Blend.Zero);
+            Set((int)RenderStateType.D3DRS_SRCBLENDALPHA, (int)Blend.One);
             Set((int)RenderStateType.D3DRS_SEPARATEALPHABLENDENABLE, false);
             Set((int)RenderStateType.D3DRS_DEPTHBIAS, 0);
             Set((int)RenderStateType.D3DRS_SRGBWRITEENABLE, false);
@@ -95,10 +95,10 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_COLORWRITEENABLE3, 15);
             Set((int)RenderStateType.D3DRS_COLORWRITEENABLE2, 15);
             Set((int)RenderStateType.D3DRS_COLORWRITEENABLE1, 15);
-            Set((int)RenderStateType.D3DRS_CCW_STENCILFUNC, 8);
-            Set((int)RenderStateType.D3DRS_CCW_STENCILPASS, 1);
-            Set((int)RenderStateType.D3DRS_CCW_STENCILZFAIL, 1);
-            Set((int)RenderStateType.D3DRS_CCW_STENCILFAIL, 1);
+            Set((int)RenderStateType.D3DRS_CCW_STENCILFUNC, (int)Compare.Always);
+            Set((int)RenderStateType.D3DRS_CCW_STENCILPASS, (int)StencilOperation.Keep);
+            Set((int)RenderStateType.D3DRS_CCW_STENCILZFAIL, (int)StencilOperation.Keep);
+            Set((int)RenderStateType.D3DRS_CCW_STENCILFAIL, (int)StencilOperation.Keep);
             Set((int)RenderStateType.D3DRS_TWOSIDEDSTENCILMODE, false);
             Set((int)RenderStateType.D3DRS_ENABLEADAPTIVETESSELLATION, false);
             Set((int)RenderStateType.D3DRS_ADAPTIVETESS_W, 0.0f);
@@ -110,15 +110,15 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_ANTIALIASEDLINEENABLE, false);
             Set((int)RenderStateType.D3DRS_SLOPESCALEDEPTHBIAS, 0);
             Set((int)RenderStateType.D3DRS_SCISSORTESTENABLE, false);
-            Set((int)RenderStateType.D3DRS_NORMALDEGREE, 1);
-            Set((int)RenderStateType.D3DRS_POSITIONDEGREE, 1);
-            Set((int)RenderStateType.D3DRS_BLENDOP, 1);
+            Set((int)RenderStateType.D3DRS_NORMALDEGREE, (int)DegreeType.Linear);
+            Set((int)RenderStateType.D3DRS_POSITIONDEGREE, (int)DegreeType.Linear);
+            Set((int)RenderStateType.D3DRS_BLENDOP, (int)BlendOperation.Add);
             Set((int)RenderStateType.D3DRS_TWEENFACTOR, 0.0f);
             Set((int)RenderStateType.D3DRS_COLORWRITEENABLE, 15);
             Set((int)RenderStateType.D3DRS_INDEXEDVERTEXBLENDENABLE, false);
             Set((int)RenderStateType.D3DRS_POINTSIZE_MAX, 64.0f);
             Set((int)RenderStateType.D3DRS_DEBUGMONITORTOKEN, true);
-            Set((int)RenderStateType.D3DRS_PATCHEDGESTYLE, 0);
+            Set((int)RenderStateType.D3DRS_PATCHEDGESTYLE, (int)PatchEdge.Discrete);
             // -1 has every bit set, so no sample is masked out.
             Set((int)RenderStateType.D3DRS_MULTISAMPLEMASK, -1);
             Set((int)RenderStateType.D3DRS_MULTISAMPLEANTIALIAS, true);
@@ -127,10 +127,10 @@ namespace Jaldefen.Graphics.D3DUT {
             Set((int)RenderStateType.D3DRS_CLIPPLANEENABLE, 0);
             Set((int)RenderStateType.D3DRS_VERTEXBLEND, 0);
             Set((int)RenderStateType.D3DRS_FOGCOLOR, 0);
-            Set((int)RenderStateType.D3DRS_SHADEMODE, 2);
+            Set((int)RenderStateType.D3DRS_SHADEMODE, (int)ShadeMode.Gouraud);
             Set((int)RenderStateType.D3DRS_ZENABLE, true);
             Set((int)RenderStateType.D3DRS_POINTSIZE, 1.0f);
-            Set((int)RenderStateType.D3DRS_FILLMODE, 3);
+            Set((int)RenderStateType.D3DRS_FILLMODE, (int)FillMode.Solid);
             #endregion
             // This restores normal behaviour, so later property writes raise InvalidCallException
             // when the device call fails. It must stay the last step, and no Set call may follow

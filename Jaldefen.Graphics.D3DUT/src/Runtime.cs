@@ -580,7 +580,7 @@ namespace Jaldefen.Graphics.D3DUT
 
             // The native device handle is wrapped and handed to the cache, which raises
             // DeviceCreated.
-            state.OnDeviceCreated(new Device(DeviceCache.FromHandle((IntPtr)pOut, state)));
+            state.OnDeviceCreated(new Device(DeviceCache.FromHandle(pOut, state)));
 		}
 
 		/// <summary>
@@ -626,7 +626,7 @@ namespace Jaldefen.Graphics.D3DUT
 
 				// An empty list of just "\0" gives zero ids; a size of zero gives -1 and the array
 				// allocation throws.
-				string[] ret2 = new string[numNulls];
+				string[] ids = new string[numNulls];
 
 				i = 0;
 				for (j = 0; j < numNulls; j++)
@@ -635,11 +635,11 @@ namespace Jaldefen.Graphics.D3DUT
 					while (buffer[i] != '\0') i++;
 					// Each id runs from the current index to the next NUL, and i then skips that
 					// NUL.
-					ret2[j] = new string(buffer, begin, i - begin);
+					ids[j] = new string(buffer, begin, i - begin);
 					i++;
 				}
 
-				return ret2;
+				return ids;
 			}
 		}
 
@@ -675,10 +675,10 @@ namespace Jaldefen.Graphics.D3DUT
 			}
 
 			// The result is trimmed to the count the native call reported.
-			OutputDisplayModeDesc[] buffer2 = new OutputDisplayModeDesc[size];
-			Array.Copy(buffer, buffer2, size);
+			OutputDisplayModeDesc[] modes = new OutputDisplayModeDesc[size];
+			Array.Copy(buffer, modes, size);
 
-			return buffer2;
+			return modes;
 		}
 		#endregion
 	}
