@@ -1,6 +1,6 @@
 /*
  * A plain stand-in for the Direct3D 9 device and the native output window that the library in
- * 003 calls through P/Invoke (library "d3dut"), so that its own code runs where neither exists.
+ * D3DUT calls through P/Invoke (library "d3dut"), so that its own code runs where neither exists.
  * It keeps real state and answers from it, no canned answers: objects are records made by the
  * create calls and freed by their last Release; descriptions, bindings, states and constants are
  * stored and given back; arguments are checked as Direct3D 9 checks them (D3DERR_INVALIDCALL and
@@ -581,7 +581,7 @@ static Dev *drawing(intptr_t h, int type, unsigned primitives)
 static int streamHolds(Dev *d, int64_t last)
 {
 	Obj *b = get(d->streams[0], VERTEXBUFFER);
-	return d->fvf && b && d->stride[0] && last >= 0 && d->offset[0] + last * d->stride[0] <= (int64_t)b->size;
+	return d->fvf && b && d->stride[0] && last >= 0 && d->offset[0] + last * d->stride[0] <= b->size;
 }
 
 HR D3DDevice_DrawPrimitive(intptr_t h, int type, unsigned start, unsigned primitives)

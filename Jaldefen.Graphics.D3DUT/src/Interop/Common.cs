@@ -37,16 +37,16 @@ namespace Jaldefen.Graphics.D3DUT.Interop
 			int size = 0;
 			switch (fvf & 0x400E)
 			{
-				case 0x0: break;
-				case 0x2: size = 12; break;
-				case 0x4: case 0x4002: size = 16; break;
+				case (int)VertexFormats.None: break;
+				case (int)VertexFormats.Position: size = 12; break;
+				case (int)VertexFormats.Transformed: case (int)VertexFormats.PositionW: size = 16; break;
 				// position with 1 to 5 blend weights
 				default: size = 12 + 4 * (((fvf & 0xE) - 4) / 2); break;
 			}
-			if ((fvf & 0x10) != 0) size += 12;
-			if ((fvf & 0x20) != 0) size += 4;
-			if ((fvf & 0x40) != 0) size += 4;
-			if ((fvf & 0x80) != 0) size += 4;
+			if ((format & VertexFormats.Normal) != 0) size += 12;
+			if ((format & VertexFormats.PointSize) != 0) size += 4;
+			if ((format & VertexFormats.Diffuse) != 0) size += 4;
+			if ((format & VertexFormats.Specular) != 0) size += 4;
 			for (int i = 0; i < ((fvf >> 8) & 0xF); i++)
 			{
 				// two bits per set of texture coordinates: 0 two floats, 1 three, 2 four, 3 one
