@@ -16,11 +16,7 @@ namespace Jaldefen.Graphics.D3DUT
 		
 		private IndexBufferCache(IndexBufferDescription desc, IntPtr handle, DeviceCache device) : base(device, handle, desc.Pool, ResourceType.IndexBuffer)
 		{
-			// The base constructors have already set handle and pool; these lines set them again
-			// to the same values.
-			this.handle = handle;
 			this.desc = desc;
-			this.pool = desc.Pool;
 		}
 		/// <summary>
 		/// Create a IndexBuffer cache object from a description. There is no public constructor

@@ -77,8 +77,8 @@ namespace Jaldefen.Graphics.D3DUT
             { get { return manager; } }
 
         /// <summary>
-        /// The adapter list is built lazily on first access and then reused. No shown code rebuilds
-        /// or clears it.
+        /// The adapter list is built lazily on first access and then reused. Nothing rebuilds or
+        /// clears it.
         /// </summary>
         private static AdapterListCollection adapters = null;
 
